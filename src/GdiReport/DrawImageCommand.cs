@@ -1,0 +1,42 @@
+using System.Drawing;
+using Pelvafen;
+using Pelvafen.Pdf;
+
+namespace Pelvafen.GdiReport
+{
+	internal class DrawImageCommand : DrawCommand
+	{
+		public Image Image;
+		public RectangleF DestRectangle = new RectangleF(0, 0, 100, 100);
+		public RectangleF SrcRectangle = new RectangleF(0, 0, 100, 100);
+
+		public DrawImageCommand()
+		{
+		}
+
+		public override void Execute(Graphics g)
+		{
+			g.DrawImage(Image,DestRectangle,SrcRectangle,GraphicsUnit.Pixel);
+		}
+
+
+		public override void Execute(pdfPage pg,ReportPageInfo rptPgInfo,pdfDocument pdfDoc,Graphics gph)
+		{
+			// The source region is copied into its own bitmap at pixel size so only that part is
+			// embedded in the PDF.
+			Bitmap sub = new Bitmap(getVectorValue(SrcRectangle.Width),getVectorValue(SrcRectangle.Height));
+			Graphics subGraph = System.Drawing.Graphics.FromImage((Image)sub);
+			subGraph.DrawImage(Image,new Rectangle(0,0,sub.Width,sub.Height),SrcRectangle,GraphicsUnit.Pixel);
+			// The temp name is kept as the image key while the pixels go to a separate ".bmp"
+			// file; both files are deleted after the image is added.
+			string tmpfile = System.IO.Path.GetTempFileName();
+			sub.Save(tmpfile+".bmp");
+			pdfDoc.addImageReference(tmpfile+".bmp",tmpfile);
+			// The PDF y axis runs upward, so the top edge is flipped against the page height; the
+			// offset uses the full image height, not the destination height.
+			pg.addImage(pdfDoc.getImageReference(tmpfile),getVectorValue(DestRectangle.X),getVectorValue(rptPgInfo.PageSize.Height - (DestRectangle.Y + Image.Height)));
+			System.IO.File.Delete(tmpfile+".bmp");
+			System.IO.File.Delete(tmpfile);
+		}
+	}
+}
