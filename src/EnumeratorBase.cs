@@ -40,7 +40,7 @@ public class EnumeratorBase : IEnumerator
 		// Past the end, Current keeps the last element.
 		if (cursor < temp.Count)
 		{
-			curr = temp[cursor];
+			curr = ((IList)temp)[cursor];
 			return(true);
 		}
 		else

@@ -1,8 +1,6 @@
 using System.Drawing;
-using Perspective;
 using Pelvafen.Pdf;
 using Pelvafen.Pdf.Enumerators;
-using GdiReportStatic;
 
 namespace Pelvafen.GdiReport
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using Perspective;
 using Pelvafen.Pdf;
-using GdiReportStatic;
 using Pelvafen.Drawings;
 
 namespace Pelvafen.GdiReport

@@ -12,8 +12,8 @@ public class ReportCellCollection : CollectionBase
 
 	 public ReportCell this[int index]     
 	 {      
-			get { return((ReportCell) base[index]);  }
-			set { base[index] = value;		}   
+			get { return((ReportCell) List[index]);  }
+			set { List[index] = value;		}   
 	 }
 
 	 // Constructor (not strictly necessary, but shows that this     
@@ -29,7 +29,7 @@ public class ReportCellCollection : CollectionBase
 	 public int Add(ReportCell x)
 	 {
 			if (!Contains(x))
-				return(base.Add(x));
+				return(List.Add(x));
 			else
 				return(Count);
 	 }
@@ -45,17 +45,17 @@ public class ReportCellCollection : CollectionBase
 
 	 public int IndexOf(ReportCell x)
 	 {
-			return(base.IndexOf(x));
+			return(List.IndexOf(x));
 	 }
 
 	 public void Insert(int index, ReportCell x)
 	 {
-			base.Insert(index, x);
+			List.Insert(index, x);
 	 }
 
 	 public void Remove(ReportCell x)
 	 {
-			base.Remove(x);
+			List.Remove(x);
 	 }
 
 	 // Custom enumerator (not necessary, but it demonstrates how you    

@@ -7,8 +7,8 @@ namespace Pelvafen.GdiReport
 	{
 		public ReportRow this[int index]
 		{
-			get{return (ReportRow) base[index];}
-			set{base[index] = value;}
+			get{return (ReportRow) List[index];}
+			set{List[index] = value;}
 		}
 
 		public ReportRowCollection()
@@ -19,7 +19,7 @@ namespace Pelvafen.GdiReport
 		{
 			// Adding a row already present is ignored and returns Count, not its index.
 			if (!Contains(x))
-				return base.Add(x);
+				return List.Add(x);
 			else
 				return this.Count;
 		}
@@ -37,12 +37,12 @@ namespace Pelvafen.GdiReport
 
         public int IndexOf(ReportRow x)
 		{
-			return base.IndexOf(x);
+			return List.IndexOf(x);
 		}
 
         public void Insert( int index, ReportRow x )
 		{
-			base.Insert(index, x);
+			List.Insert(index, x);
 		}
 
       
@@ -50,7 +50,7 @@ namespace Pelvafen.GdiReport
 
         public void Remove(ReportRow x) 
 		{
-			base.Remove(x);
+			List.Remove(x);
 		}
 
 		/// <summary>
