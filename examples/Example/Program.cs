@@ -109,7 +109,7 @@ class Program
                 c.Width = i == 0 ? 40 : 20;
                 c.SetBorders(1);
                 c.SetMargins(3);
-                if (row == null || values == cells[0])
+                if (values == cells[0])
                     c.BackgroundColor = Color.LightSteelBlue;
                 row.Cells.Add(c);
             }

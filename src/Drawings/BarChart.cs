@@ -338,6 +338,7 @@ namespace Pelvafen.Drawings
 			{
 				bool first = true;
 				int iTotal = 0;
+				int prevValue = 0;
 				int textPosX = leftPos + eachBarWidth / 2;
 				foreach (BarChartBar bar in this.Bars)
 				{
@@ -347,12 +348,12 @@ namespace Pelvafen.Drawings
 						// A stacked value whose sign differs from the previous bar's value moves
 						// to the next slot instead of stacking, matching the extra slot counted
 						// for automatic width.
-						if ((iTotal > 0) != (itemValue > 0))
+						if ((prevValue > 0) != (itemValue > 0))
 							leftPos += eachBarWidth;
 
-						// The top edge uses the previous bar's value plus this value when
-						// positive, so positive parts sit on the previous bar and negative parts
-						// hang down from it.
+						// The top edge uses the stack's running total plus this value when
+						// positive, so positive parts sit on the stack and negative parts hang
+						// down from it.
 						int h = (int)((((itemValue) >0?itemValue:0) + iTotal) / YRatio);
 						int h2 = Math.Abs((int)(itemValue / YRatio));
 						if (bar.UseHatchStyle)
@@ -404,9 +405,10 @@ namespace Pelvafen.Drawings
 								sf3); 
 						}
 					}
-					// Only the previous bar's value is kept, not a running total, so a third
-					// stacked bar sits on the second bar's value alone.
-					iTotal = itemValue;
+					// A stacked bar adds to the running total of its stack, so the next stacked bar
+					// sits on the whole stack below it.
+					iTotal = (bar.StackOnPreviousBar && !first) ? iTotal + itemValue : itemValue;
+					prevValue = itemValue;
 					first = false;
 				}
 				// Adds the trailing half slot so item labels and the next item's first bar keep
@@ -451,7 +453,7 @@ namespace Pelvafen.Drawings
 				this.BorderWidth = row.BorderWidth;
 				this.BackgroundColor = Color.FromArgb(row.BackgroundColor);
 				this.TextColor = Color.FromArgb(row.TextColor);
-				this.Font = Lib.ParseFont(row.Font, this.Font.Style);
+				this.Font = Lib.ParseFont(row.Font, row.FontStyle);
 				this.YAxisLabel = row.YAxisLabel;
 				this.XAxisLabel = row.XAxisLabel;
 				this.YAxisLabelScale = row.YAxisLabelScale;

@@ -276,9 +276,9 @@ namespace Pelvafen.Drawings
                 }
                 else
                 {
-				        // The label width is capped at the step value in pixels, so long labels
-				        // wrap when steps are small.
-				        SizeF mbox = g.MeasureString(val,Font,XAxisLabelScale);
+				        // The label width is capped at the step in pixels, so long labels wrap
+				        // when steps are small.
+				        SizeF mbox = g.MeasureString(val,Font,(int)(XAxisLabelScale / xScaleFactor));
 				        g.DrawString(val,Font,new SolidBrush(TextColor),new RectangleF(outposx-mbox.Width/2, chartRect.Bottom + 3, mbox.Width, mbox.Height));
                 }
 				// As on the y axis, the position is set for the next tick.
@@ -371,7 +371,7 @@ namespace Pelvafen.Drawings
 			BorderWidth = cRow.BorderWidth;
 			BackgroundColor = Color.FromArgb(cRow.BackgroundColor);
 			TextColor = Color.FromArgb(cRow.TextColor);
-			Font = Lib.ParseFont(cRow.Font,Font.Style);
+			Font = Lib.ParseFont(cRow.Font,cRow.FontStyle);
 
 			YAxisLabel = cRow.YAxisLabel;
 			XAxisLabel = cRow.XAxisLabel;

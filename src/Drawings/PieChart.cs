@@ -390,7 +390,7 @@ namespace Pelvafen.Drawings
                 ShadowColor = Color.FromArgb(row.ShadowColor);
 				BackgroundColor = Color.FromArgb(row.BackgroundColor);
 				TextColor = Color.FromArgb(row.TextColor);
-				Font = Lib.ParseFont(row.Font, Font.Style);
+				Font = Lib.ParseFont(row.Font, row.FontStyle);
 				
 				PieChartData.PieChartItemRow[] itemRows = row.GetPieChartItemRows();
 

@@ -22,9 +22,9 @@ namespace Pelvafen.GdiReport
 
 		public override void Execute(pdfPage pg,ReportPageInfo rptPgInfo,pdfDocument pdfDoc,Graphics gph)
 		{
-			// The source region is copied into its own bitmap at pixel size so only that part is
-			// embedded in the PDF.
-			Bitmap sub = new Bitmap(getVectorValue(SrcRectangle.Width),getVectorValue(SrcRectangle.Height));
+			// The source region is copied into its own bitmap, one pixel per point of the
+			// destination, so only that part is embedded in the PDF.
+			Bitmap sub = new Bitmap(getVectorValue(DestRectangle.Width),getVectorValue(DestRectangle.Height));
 			Graphics subGraph = System.Drawing.Graphics.FromImage((Image)sub);
 			subGraph.DrawImage(Image,new Rectangle(0,0,sub.Width,sub.Height),SrcRectangle,GraphicsUnit.Pixel);
 			// The temp name is kept as the image key while the pixels go to a separate ".bmp"
@@ -32,9 +32,9 @@ namespace Pelvafen.GdiReport
 			string tmpfile = System.IO.Path.GetTempFileName();
 			sub.Save(tmpfile+".bmp");
 			pdfDoc.addImageReference(tmpfile+".bmp",tmpfile);
-			// The PDF y axis runs upward, so the top edge is flipped against the page height; the
-			// offset uses the full image height, not the destination height.
-			pg.addImage(pdfDoc.getImageReference(tmpfile),getVectorValue(DestRectangle.X),getVectorValue(rptPgInfo.PageSize.Height - (DestRectangle.Y + Image.Height)));
+			// The PDF y axis runs upward, so the bottom edge of the destination is flipped against
+			// the page height.
+			pg.addImage(pdfDoc.getImageReference(tmpfile),getVectorValue(DestRectangle.X),getVectorValue(rptPgInfo.PageSize.Height - (DestRectangle.Y + DestRectangle.Height)));
 			System.IO.File.Delete(tmpfile+".bmp");
 			System.IO.File.Delete(tmpfile);
 		}
