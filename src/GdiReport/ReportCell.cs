@@ -235,7 +235,7 @@ namespace Pelvafen.GdiReport
 		#endregion
 
 		#region States
-		public void ResetStates()
+		internal void ResetStates()
 		{
 			this.Printed = false;
 			this.textPosition = 0;
