@@ -253,7 +253,11 @@ namespace Pelvafen.Drawings
 				MaxValue = Lib.RoundToNearest(MaxValue, this.YAxisLabelScale, "ceil");
 			}
 			//----draw y axis labels------
+			// Data units per pixel; a flat range, as when every value is 0, would give zero and
+			// divide by zero below, so it falls back to 1.
 			float YRatio = (float)(MaxValue - MinValue) / divideArea.Height;
+			if (YRatio == 0)
+				YRatio = 1;
       
 			StringFormat sfYLabel = new StringFormat();
 			sfYLabel.Alignment = StringAlignment.Far;

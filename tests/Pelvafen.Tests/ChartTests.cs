@@ -76,6 +76,42 @@ public class ChartTests
         Assert.InRange((double)up.Height / down.Height, 2.7, 3.3);
     }
 
+    [Theory]
+    [InlineData(0)]
+    [InlineData(5)]
+    public void BarChartOfZerosDrawsItsZeroLineAndOneZeroLabel(int scale)
+    {
+        BarChart chart = Bars(false, 0, 0);
+        chart.YAxisLabelScale = scale;
+        using (Bitmap bmp = Pixels.Draw(chart))
+        {
+            // The zero line is the lowest row drawn black across most of the chart inside its
+            // one-pixel border.
+            int line = bmp.Height - 1, black = 0, axis = 1;
+            while (black < bmp.Width / 2)
+            {
+                line--;
+                black = 0;
+                for (int x = 0; x < bmp.Width; x++)
+                    if (bmp.GetPixel(x, line).ToArgb() == Color.Black.ToArgb())
+                        black++;
+            }
+            while (bmp.GetPixel(axis, line).ToArgb() != Color.Black.ToArgb())
+                axis++;
+            // The "0" label is the only text left of the axis tick, and it sits on the zero line.
+            int top = int.MaxValue, bottom = -1;
+            for (int y = 1; y < bmp.Height - 1; y++)
+                for (int x = 1; x < axis; x++)
+                    if (Pixels.Dark(bmp.GetPixel(x, y)))
+                    {
+                        top = Math.Min(top, y);
+                        bottom = Math.Max(bottom, y);
+                    }
+            Assert.InRange(top, line - 8, line);
+            Assert.InRange(bottom, line, line + 8);
+        }
+    }
+
     [Fact]
     public void StackedBarSitsOnTheWholeStackBelowIt()
     {
