@@ -230,12 +230,15 @@ namespace Pelvafen.Drawings
 			// all-positive values starts at 0.
 			MinValue = MinValue > 0?0:MinValue;
 			MaxValue = MaxValue < 0?0:MaxValue;
+			// A step picked for a scale of 0 is for this draw only: it goes to this local, so the
+			// field keeps 0 for later draws and for saving.
+			int YAxisLabelScale = this.YAxisLabelScale;
 			//----auto set scale------
 			{
 				// A scale of 0 means automatic: t1 becomes the largest power of ten not above
 				// MaxValue, and the scale is a tenth of MaxValue rounded up to it. With MaxValue
 				// 347, t1 is 100, t2 is 400 and the scale is 40.
-				if (this.YAxisLabelScale == 0)
+				if (YAxisLabelScale == 0)
 				{
 					int t1 = 1;
 					while(MaxValue >= t1 * 10)
@@ -244,13 +247,13 @@ namespace Pelvafen.Drawings
 					int t2 = Lib.RoundToNearest(MaxValue, t1, "ceil");
 					// Math.Max keeps the scale at least 1, so the label loop below always moves
 					// forward even when MaxValue is 0.
-					this.YAxisLabelScale = Math.Max(t2 / 10, 1);
+					YAxisLabelScale = Math.Max(t2 / 10, 1);
 				}
 
 				// Both ends are moved outward to multiples of the scale so the first and last grid
 				// lines fall on the range limits.
-				MinValue = Lib.RoundToNearest(MinValue, this.YAxisLabelScale, "floor");
-				MaxValue = Lib.RoundToNearest(MaxValue, this.YAxisLabelScale, "ceil");
+				MinValue = Lib.RoundToNearest(MinValue, YAxisLabelScale, "floor");
+				MaxValue = Lib.RoundToNearest(MaxValue, YAxisLabelScale, "ceil");
 			}
 			//----draw y axis labels------
 			// Data units per pixel; a flat range, as when every value is 0, would give zero and
@@ -267,7 +270,7 @@ namespace Pelvafen.Drawings
 				new Point(divideArea.X, divideArea.Bottom));
 
 			int y = divideArea.Bottom;
-			for (int i = MinValue; i <= MaxValue; i += this.YAxisLabelScale)
+			for (int i = MinValue; i <= MaxValue; i += YAxisLabelScale)
 			{
 				if (this.ShowXAxisGrid == true)
 					g.DrawLine(new Pen(new SolidBrush(GridColor), 1), 
@@ -282,7 +285,7 @@ namespace Pelvafen.Drawings
 
 				// y is worked out for the next label, not the current one; the first label uses
 				// divideArea.Bottom set before the loop.
-				y = divideArea.Bottom - (int)((i - MinValue + this.YAxisLabelScale) / YRatio);
+				y = divideArea.Bottom - (int)((i - MinValue + YAxisLabelScale) / YRatio);
 			}
 
 			g.DrawLine(new Pen(new SolidBrush(this.TextColor), 1), 
@@ -449,10 +452,6 @@ namespace Pelvafen.Drawings
 				BarChartData.BarChartRow row = (BarChartData.BarChartRow)ds.BarChart.Rows[0];
 
 				this.Name = row.Name;
-				// Width and Height go through their setters, so saved sizes below the current
-				// minimums are raised.
-				this.Width = row.Width;
-				this.Height = row.Height;
 				this.LegendWidth = row.LegendWidth;
 				this.BorderWidth = row.BorderWidth;
 				this.BackgroundColor = Color.FromArgb(row.BackgroundColor);
@@ -463,6 +462,10 @@ namespace Pelvafen.Drawings
 				this.YAxisLabelScale = row.YAxisLabelScale;
 				this.YAxisLabelPadding = row.YAxisLabelPadding;
 				this.XAxisLabelPadding = row.XAxisLabelPadding;
+				// Width and Height go through their setters, after the legend width and paddings
+				// they are checked against, so saved sizes below those minimums are raised.
+				this.Width = row.Width;
+				this.Height = row.Height;
 				this.XAxisLabelVertical = row.XAxisLabelVertical;
 				this.ShowXAxisGrid = row.ShowXAxisGrid;
 				this.BarWidth = row.BarWidth;

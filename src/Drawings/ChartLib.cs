@@ -16,9 +16,9 @@ public class ChartLib
 		FileStream fs = File.OpenRead(fileName);
 		Byte[] Bytes = new Byte[fs.Length];
 		fs.Read(Bytes, 0, Bytes.Length);
+		fs.Close();
 
 		IVectorImage vi = GetChartFromDataSet(Bytes);
-		fs.Close();
 
 		return vi;
 	}

@@ -151,6 +151,9 @@ namespace Pelvafen.Drawings
 				}
 			}
 
+			// Steps picked for a scale of zero are for this draw only: they go to these locals, so
+			// the fields keep 0 for later draws and for saving.
+			int YAxisLabelScale = this.YAxisLabelScale, XAxisLabelScale = this.XAxisLabelScale;
 			// A scale of zero means pick one from the data range: with a range of 437, the power
 			// of ten becomes 100, the range rounds up to 500 and the step is 50.
 			if (YAxisLabelScale == 0)
@@ -320,8 +323,10 @@ namespace Pelvafen.Drawings
 							);
 					}
 				}
-				// The curve runs through the points in list order, bent by the item's tension.
-				g.DrawCurve(new Pen(new SolidBrush(lci.Color),lci.LineWidth),(Point[])pts.ToArray(typeof(Point)), lci.Tension);
+				// The curve runs through the points in list order, bent by the item's tension; it
+				// needs two points, so an item of one point or none shows only its markers.
+				if (pts.Count > 1)
+					g.DrawCurve(new Pen(new SolidBrush(lci.Color),lci.LineWidth),(Point[])pts.ToArray(typeof(Point)), lci.Tension);
 
 				if(lci.ShowValueOnChart)
 				{
@@ -364,9 +369,6 @@ namespace Pelvafen.Drawings
 			LineChartData.LineChartRow cRow = (LineChartData.LineChartRow) ds.LineChart.Rows[0];
 
 			Name = cRow.Name;
-			// These go through the size setters, so stored sizes below the minimum are raised.
-			Width = cRow.Width;
-			Height = cRow.Height;
 			LegendWidth = cRow.LegendWidth;
 			BorderWidth = cRow.BorderWidth;
 			BackgroundColor = Color.FromArgb(cRow.BackgroundColor);
@@ -379,6 +381,10 @@ namespace Pelvafen.Drawings
 			XAxisLabelScale = cRow.XAxisLabelScale;
 			YAxisLabelPadding = cRow.YAxisLabelPadding;
 			XAxisLabelPadding = cRow.XAxisLabelPadding;
+			// These go through the size setters, after the legend width and paddings they are
+			// checked against, so stored sizes below the minimum are raised.
+			Width = cRow.Width;
+			Height = cRow.Height;
 			ShowXAxisGrid = cRow.ShowXAxisGrid;
 			ShowYAxisGrid = cRow.ShowYAxisGrid;
 

@@ -378,12 +378,12 @@ namespace Pelvafen.Drawings
 				PieChartData.PieChartRow row = (PieChartData.PieChartRow)ds.PieChart.Rows[0];
 
                 Name = row.Name;
-                // Width and Height go through their setters, so they are clamped with the padding,
-                // legend width and title height that are current at this point.
-                Width = row.Width;
-                Height = row.Height;
                 PiePadding = row.PiePadding;
                 LegendWidth = row.LegendWidth;
+                // Width and Height go through their setters, so they are clamped with the padding
+                // and legend width just loaded and the title height current at this point.
+                Width = row.Width;
+                Height = row.Height;
                 BorderWidth = row.BorderWidth;
 				
                 ShadowDepth = row.ShadowDepth;

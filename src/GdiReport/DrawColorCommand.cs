@@ -18,7 +18,8 @@ namespace Pelvafen.GdiReport
 
 		public override void Execute(Graphics g)
 		{
-			g.FillRectangle(new SolidBrush(Color), Rectangle);
+			using (SolidBrush brush = new SolidBrush(Color))
+				g.FillRectangle(brush, Rectangle);
 		}
 
 		/// <summary>

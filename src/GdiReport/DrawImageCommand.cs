@@ -27,10 +27,12 @@ namespace Pelvafen.GdiReport
 			Bitmap sub = new Bitmap(getVectorValue(DestRectangle.Width),getVectorValue(DestRectangle.Height));
 			Graphics subGraph = System.Drawing.Graphics.FromImage((Image)sub);
 			subGraph.DrawImage(Image,new Rectangle(0,0,sub.Width,sub.Height),SrcRectangle,GraphicsUnit.Pixel);
+			subGraph.Dispose();
 			// The temp name is kept as the image key while the pixels go to a separate ".bmp"
 			// file; both files are deleted after the image is added.
 			string tmpfile = System.IO.Path.GetTempFileName();
 			sub.Save(tmpfile+".bmp");
+			sub.Dispose();
 			pdfDoc.addImageReference(tmpfile+".bmp",tmpfile);
 			// The PDF y axis runs upward, so the bottom edge of the destination is flipped against
 			// the page height.

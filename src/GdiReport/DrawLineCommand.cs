@@ -17,7 +17,9 @@ namespace Pelvafen.GdiReport
 		public override void Execute(Graphics g)
 		{
 			// Width is in the same units as the graphics' page unit.
-			g.DrawLine(new Pen(new SolidBrush(this.Color), this.Width), this.Point1, this.Point2);
+			using (SolidBrush brush = new SolidBrush(this.Color))
+			using (Pen pen = new Pen(brush, this.Width))
+				g.DrawLine(pen, this.Point1, this.Point2);
 		}
 
 		public override void Execute(pdfPage pg, ReportPageInfo rptPgInfo, pdfDocument pdfDoc, Graphics gph)

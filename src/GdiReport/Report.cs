@@ -224,7 +224,7 @@ namespace Pelvafen.GdiReport
 			bool hasMorePageH;
 			cmds.AddRange(
 				PageHeader.GetDrawCommands(gph, pageInfo, 
-				new RectangleF(pageInfo.MarginBounds.X, 0, pageInfo.MarginBounds.Width, pageInfo.MarginBounds.Bottom), 
+				new RectangleF(pageInfo.MarginBounds.X, 0, pageInfo.MarginBounds.Width, pageInfo.MarginBounds.Y), 
 				displaydpi, out headerRect, out hasMorePageH));
 			// Header and footer are reset when finished so they repeat on every page, while the
 			// content keeps its position across pages.

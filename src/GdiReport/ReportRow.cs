@@ -205,15 +205,16 @@ namespace Pelvafen.GdiReport
 					}
 
 
-					if (cell.RightBorderWidth > 0 && cell.RightBorderColor != Color.Transparent)
+					// The bottom line is moved down to the row's bottom once its height is known.
+					if (cell.BottomBorderWidth > 0 && cell.BottomBorderColor != Color.Transparent)
 					{
-						DrawLineCommand lRight = new DrawLineCommand();
-						lRight.Color = cell.RightBorderColor;
-						lRight.Width = cell.RightBorderWidth;
-						lRight.Point1 = new PointF(cellLeft, nextRect.Y);					
-						lRight.Point2 = new PointF(nextRect.X + nextRect.Width, nextRect.Y);	
-						cmds.Add(lRight);
-						rvLines.Add(lRight);
+						DrawLineCommand lBottom = new DrawLineCommand();
+						lBottom.Color = cell.BottomBorderColor;
+						lBottom.Width = cell.BottomBorderWidth;
+						lBottom.Point1 = new PointF(cellLeft, nextRect.Y);					
+						lBottom.Point2 = new PointF(nextRect.X + nextRect.Width, nextRect.Y);	
+						cmds.Add(lBottom);
+						rvLines.Add(lBottom);
 					}
 				}					
 

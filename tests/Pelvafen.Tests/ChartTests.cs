@@ -63,13 +63,17 @@ public class ChartTests
         chart.YAxisLabelScale = 0;
 
         Rectangle up, down;
+        bool stepOf30;
         using (Bitmap bmp = Pixels.Draw(chart))
         {
             up = Pixels.Bounds(bmp, Color.Red);
             down = Pixels.Bounds(bmp, Color.Lime);
+            chart.YAxisLabelScale = 30;
+            using (Bitmap thirty = Pixels.Draw(chart))
+                stepOf30 = Pixels.Same(bmp, thirty);
         }
 
-        Assert.Equal(30, chart.YAxisLabelScale);
+        Assert.True(stepOf30);
         // The positive bar stands on the zero line and the negative one hangs from it, three
         // times shorter.
         Assert.InRange(down.Top - up.Bottom, -3, 3);
@@ -133,6 +137,7 @@ public class ChartTests
     {
         LineChart chart = Line(new Point(0, 0), new Point(10, 100));
         Point left = Point.Empty, right = Point.Empty;
+        bool steps;
         using (Bitmap bmp = Pixels.Draw(chart))
         {
             Rectangle b = Pixels.Bounds(bmp, Color.Red);
@@ -141,12 +146,51 @@ public class ChartTests
                 if (bmp.GetPixel(b.Left, y).ToArgb() == Color.Red.ToArgb()) left = new Point(b.Left, y);
                 if (bmp.GetPixel(b.Right - 1, y).ToArgb() == Color.Red.ToArgb()) right = new Point(b.Right - 1, y);
             }
+            chart.XAxisLabelScale = 1;
+            chart.YAxisLabelScale = 10;
+            using (Bitmap picked = Pixels.Draw(chart))
+                steps = Pixels.Same(bmp, picked);
         }
 
-        Assert.Equal(1, chart.XAxisLabelScale);
-        Assert.Equal(10, chart.YAxisLabelScale);
+        Assert.True(steps, "automatic steps of 1 on x and 10 on y");
         // The line rises from the bottom-left corner towards the top.
         Assert.True(left.Y > right.Y + 50);
+    }
+
+    [Fact]
+    public void AutomaticScalesArePickedAgainOnEachDraw()
+    {
+        BarChart bar = Bars(false, 3, -1);
+        bar.YAxisLabelScale = 0;
+        Pixels.Draw(bar).Dispose();
+        BarChartItem item = (BarChartItem)bar.Items[0];
+        item.Values[bar.Bars[0]] = 3000;
+        item.Values[bar.Bars[1]] = -1000;
+        BarChart large = Bars(false, 3000, -1000);
+        large.YAxisLabelScale = 0;
+
+        LineChart line = Line(new Point(0, 0), new Point(10, 10));
+        Pixels.Draw(line).Dispose();
+        ((LineChartItem)line.Items[0]).Points[1] = new Point(1000, 1000);
+
+        Assert.True(Same(bar, large));
+        Assert.True(Same(line, Line(new Point(0, 0), new Point(1000, 1000))));
+        // A save after a draw keeps the automatic mode.
+        Assert.Equal(0, bar.YAxisLabelScale);
+        Assert.Equal(0, line.XAxisLabelScale + line.YAxisLabelScale);
+    }
+
+    [Fact]
+    public void LineChartItemOfOneOrNoPointsShowsItsMarkers()
+    {
+        LineChart chart = Line(new Point(0, 0), new Point(10, 100));
+        LineChartItem one = new LineChartItem("One", Color.Blue, 1);
+        one.Points.Add(new Point(5, 50));
+        chart.Items.Add(one);
+        chart.Items.Add(new LineChartItem("None", Color.Lime, 1));
+
+        using (Bitmap bmp = Pixels.Draw(chart))
+            Assert.InRange(Pixels.Bounds(bmp, Color.Blue).Width, 6, 12);
     }
 
     [Fact]
@@ -200,6 +244,8 @@ public class ChartTests
         PieChart pie = Pie();
         ((PieChartItem)pie.Items[0]).Offset = 8;
         pie.ShadowDepth = 4;
+        // Narrower than the default legend width and paddings would allow.
+        bar.Width = line.Width = pie.Width = 150;
 
         BarChartData barData = new BarChartData();
         barData.ReadXml(new MemoryStream(Xml(bar)));

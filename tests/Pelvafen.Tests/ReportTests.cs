@@ -226,4 +226,36 @@ public class ReportTests
             Assert.StartsWith("Row3", second.OfType<DrawTextCommand>().Single().Text);
         }
     }
+
+    [Fact]
+    public void LastCellExtendsItsBottomBorderToTheRight()
+    {
+        ReportCell last = new ReportCell();
+        last.Text = "Short";
+        last.WidthSizeMode = ReportCellSizeMode.Absolute;
+        last.Width = 100;
+        last.BottomBorderWidth = 2;
+        last.BottomBorderColor = Color.Red;
+        last.RightBorderWidth = 1;
+        last.RightBorderColor = Color.Blue;
+        last.ExtendBordersToRight = true;
+        ReportRow row = new ReportRow();
+        row.Cells.Add(last);
+        ReportCell cell = new ReportCell();
+        cell.Table = new ReportTable();
+        cell.Table.Rows.Add(row);
+        RectangleF full = Page().MarginBounds;
+        using (Bitmap bmp = new Bitmap(1, 1))
+        using (Graphics g = Graphics.FromImage(bmp))
+        {
+            RectangleF next;
+            bool more;
+            ArrayList cmds = cell.GetDrawCommands(g, Page(), full, 100, out next, out more);
+            DrawLineCommand line = cmds.OfType<DrawLineCommand>().Single(l => l.Point2.X == full.Right);
+            Assert.Equal(Color.Red, line.Color);
+            Assert.Equal(2, line.Width);
+            Assert.Equal(new PointF(full.X, next.Y), line.Point1);
+            Assert.Equal(next.Y, line.Point2.Y);
+        }
+    }
 }
