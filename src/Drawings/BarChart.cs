@@ -107,52 +107,52 @@ namespace Pelvafen.Drawings
 			// labels.
 			Color GridColor = Color.FromArgb(64, this.TextColor.R, this.TextColor.G, this.TextColor.B);
     
-			StringFormat sf1 = new StringFormat();
-			sf1.Alignment = StringAlignment.Center;
+			StringFormat watermarkFormat = new StringFormat();
+			watermarkFormat.Alignment = StringAlignment.Center;
 
 			// The watermark is drawn before the title and bars so everything else paints over it.
 			g.DrawString("S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  ",
 				new Font("Tahoma", 80, GraphicsUnit.Pixel), 
 				new SolidBrush(Color.LightGray), 
-				new RectangleF(locx, locy, this.Width, this.Height), sf1);
+				new RectangleF(locx, locy, this.Width, this.Height), watermarkFormat);
 
-			StringFormat sf = new StringFormat();
-			sf.Alignment = StringAlignment.Center;
+			StringFormat titleFormat = new StringFormat();
+			titleFormat.Alignment = StringAlignment.Center;
 
-			SizeF TitleSize = g.MeasureString(this.Name, this.Font, this.Width, sf);
+			SizeF TitleSize = g.MeasureString(this.Name, this.Font, this.Width, titleFormat);
 			g.DrawString(this.Name, this.Font, new SolidBrush(this.TextColor), 
-				new RectangleF(locx, locy, this.Width, TitleSize.Height), sf);
+				new RectangleF(locx, locy, this.Width, TitleSize.Height), titleFormat);
 			titleHeight = (int)TitleSize.Height;
 
 			//----legend--------------
 			if (this.LegendWidth > 15)
 			{
-				int x = (int)TitleSize.Height + locy;
+				int legendY = (int)TitleSize.Height + locy;
 				g.DrawString("Legend :", this.Font, 
 					new SolidBrush(this.TextColor),
-					new RectangleF(Width - this.LegendWidth + locx, x, this.LegendWidth, SampleFontSize.Height));
+					new RectangleF(Width - this.LegendWidth + locx, legendY, this.LegendWidth, SampleFontSize.Height));
 
-				x += (int)SampleFontSize.Height;
+				legendY += (int)SampleFontSize.Height;
 				foreach (BarChartBar bar in this.Bars)
 				{
 					SizeF NameSize = g.MeasureString(bar.Name, this.Font, this.LegendWidth - 15);
 					g.DrawString(bar.Name, this.Font, new SolidBrush(this.TextColor),
-						new RectangleF(Width - this.LegendWidth + 15 + locx, x, this.LegendWidth - 15, NameSize.Height));
+						new RectangleF(Width - this.LegendWidth + 15 + locx, legendY, this.LegendWidth - 15, NameSize.Height));
 					if (bar.UseHatchStyle)
 					{
 						g.FillRectangle(new HatchBrush(bar.Style, this.TextColor, bar.Color),
-							Width - this.LegendWidth + locx, x + 2, 12, (int)SampleFontSize.Height - 3);
+							Width - this.LegendWidth + locx, legendY + 2, 12, (int)SampleFontSize.Height - 3);
 					}
 					else
 					{
 						g.FillRectangle(new SolidBrush(bar.Color), 
-							Width - this.LegendWidth + locx, x + 2, 12, (int)SampleFontSize.Height - 3);
+							Width - this.LegendWidth + locx, legendY + 2, 12, (int)SampleFontSize.Height - 3);
 					}
 
-					g.DrawRectangle(new Pen((Brush)new SolidBrush(this.TextColor)),
-						Width - this.LegendWidth + locx, x + 2, 12, (int)SampleFontSize.Height - 3);
+					g.DrawRectangle(new Pen(new SolidBrush(this.TextColor)),
+						Width - this.LegendWidth + locx, legendY + 2, 12, (int)SampleFontSize.Height - 3);
 
-					x += (int)NameSize.Height;
+					legendY += (int)NameSize.Height;
 				}
 			}
       
@@ -164,22 +164,22 @@ namespace Pelvafen.Drawings
 				this.Height - (int)TitleSize.Height);
          
 			//----y axis title------------------------------------
-			StringFormat sf4 = new StringFormat();
-			sf4.Alignment = StringAlignment.Center;		
-			SizeF YAxisTitleSize = g.MeasureString(this.YAxisLabel, this.Font, area.Height, sf4);
-			sf4.FormatFlags = StringFormatFlags.DirectionVertical;
+			StringFormat yTitleFormat = new StringFormat();
+			yTitleFormat.Alignment = StringAlignment.Center;		
+			SizeF YAxisTitleSize = g.MeasureString(this.YAxisLabel, this.Font, area.Height, yTitleFormat);
+			yTitleFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 			g.DrawString(this.YAxisLabel, this.Font, new SolidBrush(this.TextColor), 
-				new RectangleF(area.X, area.Y, YAxisTitleSize.Height, area.Height), sf4);
+				new RectangleF(area.X, area.Y, YAxisTitleSize.Height, area.Height), yTitleFormat);
 			// The Y title is drawn vertically, so the measured height of the horizontal string
 			// becomes its width on the page.
 			yLabelWidth = (int)YAxisTitleSize.Height;
 
 			//----x axis title------------------------------------
-			StringFormat sf5 = new StringFormat();
-			sf5.Alignment = StringAlignment.Center;										
-			SizeF XAxisTitleSize = g.MeasureString(this.XAxisLabel, this.Font, area.Width, sf5);
+			StringFormat xTitleFormat = new StringFormat();
+			xTitleFormat.Alignment = StringAlignment.Center;										
+			SizeF XAxisTitleSize = g.MeasureString(this.XAxisLabel, this.Font, area.Width, xTitleFormat);
 			g.DrawString(this.XAxisLabel, this.Font, new SolidBrush(this.TextColor), 
-				new RectangleF(area.X, area.Bottom - XAxisTitleSize.Height , area.Width, XAxisTitleSize.Height), sf5);
+				new RectangleF(area.X, area.Bottom - XAxisTitleSize.Height , area.Width, XAxisTitleSize.Height), xTitleFormat);
 			xLabelHeight = (int)XAxisTitleSize.Height;
 
 			//----bar area--------------
@@ -188,31 +188,28 @@ namespace Pelvafen.Drawings
 				area.Width - (int)YAxisTitleSize.Height - this.YAxisLabelPadding, 
 				area.Height - (int)XAxisTitleSize.Height - this.XAxisLabelPadding);
 
-			// A new group starts at each bar that does not stack, so sum and sum1 hold the running
-			// total of the stack just closed; the group is closed again after the loop.
+			// A new group starts at each bar that does not stack, so sum holds the running total of
+			// the stack just closed; the group is closed again after the loop.
 			int MinValue = int.MaxValue;
 			int MaxValue = int.MinValue;
 			foreach (BarChartItem item in this.Items)
 			{
 				int sum = 0;
-				int sum1 = 0;
 				foreach (BarChartBar bar in this.Bars)
 				{
 					if (bar.StackOnPreviousBar)
 					{
 						sum += (int)item.Values[bar];
-						sum1 +=(int)item.Values[bar];
 					}
 					else
 					{
 						MinValue = Math.Min(sum, MinValue);
-						MaxValue = Math.Max(sum1, MaxValue);
+						MaxValue = Math.Max(sum, MaxValue);
 						sum = (int)item.Values[bar];
-						sum1 = (int)item.Values[bar];
 					}
 				}
 				MinValue = Math.Min(sum, MinValue);
-				MaxValue = Math.Max(sum1, MaxValue);
+				MaxValue = Math.Max(sum, MaxValue);
 
 				// Non-stacked values are also checked on their own, so a single bar outside a
 				// stack's total still sets the range.
@@ -235,19 +232,19 @@ namespace Pelvafen.Drawings
 			int YAxisLabelScale = this.YAxisLabelScale;
 			//----auto set scale------
 			{
-				// A scale of 0 means automatic: t1 becomes the largest power of ten not above
-				// MaxValue, and the scale is a tenth of MaxValue rounded up to it. With MaxValue
-				// 347, t1 is 100, t2 is 400 and the scale is 40.
+				// A scale of 0 means automatic: powerOfTen becomes the largest power of ten not
+				// above MaxValue, and the scale is a tenth of MaxValue rounded up to it. With
+				// MaxValue 347, powerOfTen is 100, roundedMax is 400 and the scale is 40.
 				if (YAxisLabelScale == 0)
 				{
-					int t1 = 1;
-					while(MaxValue >= t1 * 10)
-						t1 *= 10;
+					int powerOfTen = 1;
+					while(MaxValue >= powerOfTen * 10)
+						powerOfTen *= 10;
 
-					int t2 = Lib.RoundToNearest(MaxValue, t1, "ceil");
+					int roundedMax = Lib.RoundToNearest(MaxValue, powerOfTen, "ceil");
 					// Math.Max keeps the scale at least 1, so the label loop below always moves
 					// forward even when MaxValue is 0.
-					YAxisLabelScale = Math.Max(t2 / 10, 1);
+					YAxisLabelScale = Math.Max(roundedMax / 10, 1);
 				}
 
 				// Both ends are moved outward to multiples of the scale so the first and last grid
@@ -296,33 +293,33 @@ namespace Pelvafen.Drawings
 			int eachBarWidth = this.BarWidth;
 			// Automatic width counts bar slots: half a slot before and after each item, one per
 			// non-stacked bar, and one more when a stacked value changes sign from the one before
-			// it, since that part is drawn beside the stack. With 3 items of 2 plain bars, t3 is 9
-			// and each bar is a ninth of the area.
+			// it, since that part is drawn beside the stack. With 3 items of 2 plain bars, barSlots
+			// is 9 and each bar is a ninth of the area.
 			if (this.BarWidth == 0)
 			{
-				float t3 = 0.5f;
+				float barSlots = 0.5f;
 				foreach (BarChartItem item in this.Items)
 				{
 					bool first = true;
-					bool Onzero = true;
+					bool prevPositive = true;
 					foreach (BarChartBar bar in this.Bars)
 					{
 						if (bar.StackOnPreviousBar && !first)
 						{
-							if (Onzero != ((int)item.Values[bar] > 0))
+							if (prevPositive != ((int)item.Values[bar] > 0))
 							{
-								t3 += 1f;
+								barSlots += 1f;
 							}
 						}
 						else
-							t3 += 1f;
-						Onzero = ((int)item.Values[bar] > 0);
+							barSlots += 1f;
+						prevPositive = ((int)item.Values[bar] > 0);
 						first = false;
 					}
-					t3 += 0.5f;
+					barSlots += 0.5f;
 				}
 
-				eachBarWidth = (int)(divideArea.Width / t3);
+				eachBarWidth = (int)(divideArea.Width / barSlots);
 			}
 
 			// Starts half a bar left of the axis; the first non-stacked bar adds one bar width, so
@@ -332,14 +329,14 @@ namespace Pelvafen.Drawings
 			// when the range starts at 0.
 			int zeroPos = (int)(-MinValue / YRatio);
 
-			StringFormat sf2 = new StringFormat();
-			sf2.Alignment = StringAlignment.Center;
+			StringFormat xLabelFormat = new StringFormat();
+			xLabelFormat.Alignment = StringAlignment.Center;
 
 			if (XAxisLabelVertical)
-				sf2.FormatFlags = StringFormatFlags.DirectionVertical;
+				xLabelFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 
-			StringFormat sf3 = new StringFormat();
-			sf3.FormatFlags = StringFormatFlags.DirectionVertical;
+			StringFormat valueFormat = new StringFormat();
+			valueFormat.FormatFlags = StringFormatFlags.DirectionVertical;
 
 			foreach (BarChartItem item in this.Items)
 			{
@@ -382,7 +379,7 @@ namespace Pelvafen.Drawings
 							g.DrawString(" " + itemValue.ToString(), this.Font, 
 								new SolidBrush(Lib.GetGrayScaleContrastColor(bar.Color)), 
 								new RectangleF(leftPos, divideArea.Bottom - h - zeroPos, eachBarWidth, h2),
-								sf3); 
+								valueFormat); 
 						}
 					}
 					else
@@ -409,7 +406,7 @@ namespace Pelvafen.Drawings
 							g.DrawString(" " + itemValue.ToString(), this.Font, 
 								new SolidBrush(Lib.GetGrayScaleContrastColor(bar.Color)), 
 								new RectangleF(leftPos, divideArea.Bottom - zeroPos - (iHeight > 0? iHeight: 0), eachBarWidth, Math.Abs(iHeight)),
-								sf3); 
+								valueFormat); 
 						}
 					}
 					// A stacked bar adds to the running total of its stack, so the next stacked bar
@@ -423,7 +420,7 @@ namespace Pelvafen.Drawings
 				leftPos += (int)(eachBarWidth * 0.5);
 
 				g.DrawString(item.Name, this.Font, new SolidBrush(this.TextColor), 
-					new RectangleF(textPosX, divideArea.Bottom, leftPos - textPosX + eachBarWidth, XAxisLabelPadding), sf2);
+					new RectangleF(textPosX, divideArea.Bottom, leftPos - textPosX + eachBarWidth, XAxisLabelPadding), xLabelFormat);
 			}
 
 			//------for draw zero line---------
@@ -444,7 +441,7 @@ namespace Pelvafen.Drawings
 			// The saved type name is accepted with either namespace prefix; a data set holding
 			// another chart type is ignored and the chart keeps its defaults.
 			if (ds.ChartType.Rows.Count > 0 && 			       	
-				((BarChartData.ChartTypeRow)(ds.ChartType.Rows[0])).Type.Replace("PELVAFENLib.", "Pelvafen.") == this.GetType().ToString())
+				((BarChartData.ChartTypeRow)(ds.ChartType.Rows[0])).Type.Replace(ChartLib.oldNameSpace, ChartLib.newNameSpace) == this.GetType().ToString())
 			{
 				if (ds.BarChart.Rows.Count <= 0)
 					return;

@@ -46,11 +46,11 @@ namespace Pelvafen.Drawings {
             // LoadFromDataSet.
             foreach (BarChartBar bar in bars) {
                 BarChartData ds = (BarChartData)dr.Table.DataSet;
-                BarChartData.BarChartItemValueRow valr = ds.BarChartItemValue.NewBarChartItemValueRow();
-                ds.BarChartItemValue.Rows.Add(valr);
-                valr.BarChartItemRow = dr;
+                BarChartData.BarChartItemValueRow valueRow = ds.BarChartItemValue.NewBarChartItemValueRow();
+                ds.BarChartItemValue.Rows.Add(valueRow);
+                valueRow.BarChartItemRow = dr;
                 // Throws if a bar has no entry in Values or its value is not a boxed int.
-                valr.Value = (int)Values[bar];
+                valueRow.Value = (int)Values[bar];
             }
         }
     }

@@ -39,8 +39,8 @@ public class ChartLib
 		{
 			// The old namespace prefix is rewritten so that files naming the old types still
 			// resolve.
-			string Ti = ds.Tables["ChartType"].Rows[0]["DsType"].ToString().Replace(oldNameSpace, newNameSpace);
-			Type t = Type.GetType(Ti);
+			string dsTypeName = ds.Tables["ChartType"].Rows[0]["DsType"].ToString().Replace(oldNameSpace, newNameSpace);
+			Type t = Type.GetType(dsTypeName);
 			if (t == null || !typeof(DataSet).IsAssignableFrom(t))
 				return null;
 
@@ -48,9 +48,9 @@ public class ChartLib
 			ms = new MemoryStream(bytes);
 			ds.ReadXml(ms);
 
-			string T = ds.Tables["ChartType"].Rows[0]["Type"].ToString().Replace(oldNameSpace, newNameSpace);
+			string typeName = ds.Tables["ChartType"].Rows[0]["Type"].ToString().Replace(oldNameSpace, newNameSpace);
 
-			Type type = Type.GetType(T);
+			Type type = Type.GetType(typeName);
 			if (type == null || !typeof(IVectorImage).IsAssignableFrom(type))
 				return null;
 			return (IVectorImage) type.InvokeMember(null, System.Reflection.BindingFlags.Instance |	System.Reflection.BindingFlags.Public |	System.Reflection.BindingFlags.CreateInstance, null, null, new object[]{ds});

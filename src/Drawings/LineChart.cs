@@ -85,11 +85,11 @@ namespace Pelvafen.Drawings
 
 			Color gridColor = Color.FromArgb(64, TextColor.R, TextColor.G, TextColor.B);
 
-			StringFormat rightAfterCenter = new StringFormat();
-			rightAfterCenter.Alignment = StringAlignment.Center;
+			StringFormat watermarkFormat = new StringFormat();
+			watermarkFormat.Alignment = StringAlignment.Center;
 			// The repeated watermark text is drawn before everything else, so the chart lines and
 			// labels paint over it.
-			g.DrawString("S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  ", new Font("Tahoma", 80, GraphicsUnit.Pixel), new SolidBrush(Color.LightGray), new RectangleF(locx, locy, Width, Height), rightAfterCenter);
+			g.DrawString("S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  S A M P L E  O N L Y  ", new Font("Tahoma", 80, GraphicsUnit.Pixel), new SolidBrush(Color.LightGray), new RectangleF(locx, locy, Width, Height), watermarkFormat);
 
 			StringFormat centerAlign = new StringFormat();
 			centerAlign.Alignment = StringAlignment.Center;
@@ -99,15 +99,15 @@ namespace Pelvafen.Drawings
             
 			if (LegendWidth > 15)
 			{
-				int locsy = (int)titleSize.Height + locy;
-				g.DrawString("Legend :",Font,new SolidBrush(TextColor),new RectangleF(Width - LegendWidth + locx,locsy,LegendWidth,measureBox.Height));
-				locsy += (int)measureBox.Height;
+				int legendY = (int)titleSize.Height + locy;
+				g.DrawString("Legend :",Font,new SolidBrush(TextColor),new RectangleF(Width - LegendWidth + locx,legendY,LegendWidth,measureBox.Height));
+				legendY += (int)measureBox.Height;
 				foreach(LineChartItem item in Items)
 				{
 					SizeF mbox = g.MeasureString(item.Name,Font,LegendWidth - 15);
-					g.DrawString(item.Name,Font,new SolidBrush(TextColor),new RectangleF(Width - LegendWidth + 15 + locx,locsy,LegendWidth - 15,mbox.Height));
-					g.DrawLine(new Pen(new SolidBrush(item.Color),item.LineWidth), new Point(Width - LegendWidth + locx, locsy+(int)(measureBox.Height/2)), new Point(Width - LegendWidth+12 + locx, locsy+(int)(measureBox.Height/2)));
-					locsy += (int)mbox.Height;
+					g.DrawString(item.Name,Font,new SolidBrush(TextColor),new RectangleF(Width - LegendWidth + 15 + locx,legendY,LegendWidth - 15,mbox.Height));
+					g.DrawLine(new Pen(new SolidBrush(item.Color),item.LineWidth), new Point(Width - LegendWidth + locx, legendY+(int)(measureBox.Height/2)), new Point(Width - LegendWidth+12 + locx, legendY+(int)(measureBox.Height/2)));
+					legendY += (int)mbox.Height;
 				}
 			}
 
@@ -209,7 +209,7 @@ namespace Pelvafen.Drawings
 
 			// Data units per pixel; a flat range would give zero and divide by zero below, so it
 			// falls back to 1.
-			float yScaleFactor = ((float)maxy - (float)miny) / ((float)chartRect.Height);
+			float yScaleFactor = ((float)maxy - miny) / chartRect.Height;
 			if(yScaleFactor == 0)
 				yScaleFactor = 1;
 
@@ -246,7 +246,7 @@ namespace Pelvafen.Drawings
 				outposy = chartRect.Bottom - (int)((y-miny+YAxisLabelScale) / yScaleFactor);
 			}
 			// draw the horizontal scale
-			float xScaleFactor = ((float)maxx - (float)minx) / ((float)chartRect.Width);
+			float xScaleFactor = ((float)maxx - minx) / chartRect.Width;
 			if(xScaleFactor == 0)
 				xScaleFactor = 1;
 			g.DrawLine(new Pen(new SolidBrush(TextColor)),new Point(chartRect.X, chartRect.Bottom),new Point(chartRect.Right,chartRect.Bottom));
@@ -273,9 +273,9 @@ namespace Pelvafen.Drawings
                 
                 if (XAxisLabelVertical)
                 {
-				        StringFormat hv = new StringFormat();
-                    hv.FormatFlags = StringFormatFlags.DirectionVertical;
-				        g.DrawString(val,Font,new SolidBrush(TextColor),outposx,chartRect.Bottom+3,hv);
+				        StringFormat verticalFormat = new StringFormat();
+                    verticalFormat.FormatFlags = StringFormatFlags.DirectionVertical;
+				        g.DrawString(val,Font,new SolidBrush(TextColor),outposx,chartRect.Bottom+3,verticalFormat);
                 }
                 else
                 {
@@ -362,7 +362,7 @@ namespace Pelvafen.Drawings
 		{
 			// Loading is skipped, leaving defaults, unless the stored type matches this class;
 			// names saved with the older "PELVAFENLib." prefix are mapped to "Pelvafen." first.
-			if(ds.ChartType.Rows.Count == 0 || ((LineChartData.ChartTypeRow)ds.ChartType.Rows[0]).Type.Replace("PELVAFENLib.","Pelvafen.") != this.GetType().ToString() 
+			if(ds.ChartType.Rows.Count == 0 || ((LineChartData.ChartTypeRow)ds.ChartType.Rows[0]).Type.Replace(ChartLib.oldNameSpace,ChartLib.newNameSpace) != this.GetType().ToString() 
 				|| ds.LineChart.Rows.Count == 0)
 				return;
 
@@ -412,12 +412,12 @@ namespace Pelvafen.Drawings
 		public DataSet SaveToDataSet()
 		{
 			LineChartData ds = new LineChartData();
-			LineChartData.ChartTypeRow cotType = ds.ChartType.NewChartTypeRow();
+			LineChartData.ChartTypeRow typeRow = ds.ChartType.NewChartTypeRow();
 			// The row is added to its table before fields are set, and item rows are linked to the
 			// chart row before the item writes its own fields.
-			ds.ChartType.Rows.Add(cotType);
-			cotType.Type = this.GetType().ToString();
-			cotType.DsType = ds.GetType().ToString();
+			ds.ChartType.Rows.Add(typeRow);
+			typeRow.Type = this.GetType().ToString();
+			typeRow.DsType = ds.GetType().ToString();
 
 			LineChartData.LineChartRow cRow = ds.LineChart.NewLineChartRow();
 			ds.LineChart.Rows.Add(cRow);
@@ -476,7 +476,7 @@ namespace Pelvafen.Drawings
 				item.SaveToDataRow(itemRow);
 			}
 
-			return (DataSet) ds;
+			return ds;
 		}
 	}
 }

@@ -369,7 +369,7 @@ namespace Pelvafen.Drawings
             if 
                 (
                     ds.ChartType.Rows.Count > 0
-                    && ((PieChartData.ChartTypeRow)ds.ChartType.Rows[0]).Type.Replace("PELVAFENLib.", "Pelvafen.") == GetType().ToString()
+                    && ((PieChartData.ChartTypeRow)ds.ChartType.Rows[0]).Type.Replace(ChartLib.oldNameSpace, ChartLib.newNameSpace) == GetType().ToString()
                     && ds.PieChart.Rows.Count > 0
                 )
 			{
@@ -411,29 +411,29 @@ namespace Pelvafen.Drawings
 			PieChartData ds = new PieChartData();
 			
 			//save chart type
-			PieChartData.ChartTypeRow cRow = ds.ChartType.NewChartTypeRow();
+			PieChartData.ChartTypeRow typeRow = ds.ChartType.NewChartTypeRow();
 			// The row is added to its table first and then filled in.
-			ds.ChartType.Rows.Add(cRow);
+			ds.ChartType.Rows.Add(typeRow);
 			// On load, this full type name is compared with GetType().ToString().
-			cRow.Type = GetType().ToString();
-			cRow.DsType = ds.GetType().ToString();
+			typeRow.Type = GetType().ToString();
+			typeRow.DsType = ds.GetType().ToString();
 
 			//save chart
-			PieChartData.PieChartRow bRow = ds.PieChart.NewPieChartRow();
-			ds.PieChart.Rows.Add(bRow);
-			bRow.Name = Name;
-			bRow.Width = Width;
-			bRow.Height = Height;
-            bRow.PiePadding = PiePadding;
-            bRow.LegendWidth = LegendWidth;
-            bRow.BorderWidth = BorderWidth;
-            bRow.ShadowDepth = ShadowDepth;
-			bRow.ShadowColor = ShadowColor.ToArgb();
-			bRow.BackgroundColor = BackgroundColor.ToArgb();
-			bRow.TextColor = TextColor.ToArgb();
+			PieChartData.PieChartRow chartRow = ds.PieChart.NewPieChartRow();
+			ds.PieChart.Rows.Add(chartRow);
+			chartRow.Name = Name;
+			chartRow.Width = Width;
+			chartRow.Height = Height;
+            chartRow.PiePadding = PiePadding;
+            chartRow.LegendWidth = LegendWidth;
+            chartRow.BorderWidth = BorderWidth;
+            chartRow.ShadowDepth = ShadowDepth;
+			chartRow.ShadowColor = ShadowColor.ToArgb();
+			chartRow.BackgroundColor = BackgroundColor.ToArgb();
+			chartRow.TextColor = TextColor.ToArgb();
 			// The font is saved as its string form, and LoadFromDataSet parses that string back.
-			bRow.Font = Font.ToString();
-			bRow.FontStyle = (int)Font.Style;
+			chartRow.Font = Font.ToString();
+			chartRow.FontStyle = (int)Font.Style;
 
 			//save items
             PieChartData.PieChartItemRow iRow;
@@ -443,7 +443,7 @@ namespace Pelvafen.Drawings
 				ds.PieChartItem.Rows.Add(iRow);
 				// Linking the row to the chart row is what lets GetPieChartItemRows find it on
 				// load.
-				iRow.PieChartRow = bRow;
+				iRow.PieChartRow = chartRow;
 				item.SaveToDataRow(iRow);
 			}
 
