@@ -9,12 +9,12 @@ namespace Pelvafen
 /// </summary>
 public class EnumeratorBase : IEnumerator 
 { 
-	private CollectionBase temp;
+	private CollectionBase collection;
 	private object curr;
 	private int cursor;            // Enumerators are positioned before the first element
 	public EnumeratorBase(CollectionBase col)    // until the first MoveNext() call.
 	{ 
-		temp	 = col;
+		collection = col;
 		cursor = -1; 
 	} 
 
@@ -38,9 +38,9 @@ public class EnumeratorBase : IEnumerator
 	{ 
 		cursor++;
 		// Past the end, Current keeps the last element.
-		if (cursor < temp.Count)
+		if (cursor < collection.Count)
 		{
-			curr = ((IList)temp)[cursor];
+			curr = ((IList)collection)[cursor];
 			return(true);
 		}
 		else

@@ -105,17 +105,14 @@ public class Lib
 
 	public static Color GetGrayScaleContrastColor(Color color)
 	{	
-		int a = color.R;
-		int b = color.G;
-		int c = color.B;
-
-		int d = color.A;
-		int e = 0;
+		int r = color.R;
+		int g = color.G;
+		int b = color.B;
 
 		// An unweighted channel average. 128 or more counts as light and gets black.
-		e = (a + b + c) / 3;
+		int gray = (r + g + b) / 3;
 
-		if (e >= 128)
+		if (gray >= 128)
 			return(Color.Black);
 		else
 			return(Color.White);
@@ -123,16 +120,14 @@ public class Lib
 
 	public static Color GetGrayScaleColor(Color color)
 	{	
-		int a = color.R;
-		int b = color.G;
-		int c = color.B;
+		int r = color.R;
+		int g = color.G;
+		int b = color.B;
 
-		int d = color.A;
-		int e = 0;
+		int a = color.A;
+		int gray = (r + g + b) / 3;
 
-		e = (a + b + c) / 3;
-
-		return(Color.FromArgb(d, e, e, e));
+		return(Color.FromArgb(a, gray, gray, gray));
 	}
 
 	public static Color GetRandomColor(Random r)
