@@ -38,14 +38,14 @@ namespace Pelvafen.GdiReport
 					getVectorValue(rptPgInfo.PageSize.Height) - getVectorValue(Rectangle.Y), 
 					getVectorValue(Rectangle.Width) + getVectorValue(Rectangle.X), 
 					getVectorValue(rptPgInfo.PageSize.Height) - getVectorValue(Rectangle.Y) - getVectorValue(Rectangle.Height), 
-					bkgd, bkgd, (double)0.0, predefinedLineStyle.None); 
+					bkgd, bkgd, 0.0, predefinedLineStyle.None); 
 				// The same rectangle is drawn again with sums and differences taken before
 				// scaling, which rounds only once per edge; the two can differ by a point.
 				pg.drawRectangle(getVectorValue(Rectangle.X), 
 					getVectorValue(rptPgInfo.PageSize.Height-Rectangle.Y), 
 					getVectorValue(Rectangle.Width+Rectangle.X), 
 					getVectorValue(rptPgInfo.PageSize.Height-Rectangle.Y-Rectangle.Height), 
-					bkgd, bkgd, (double)0.0, predefinedLineStyle.None); 
+					bkgd, bkgd, 0.0, predefinedLineStyle.None); 
 			}
 		}
 	}

@@ -25,7 +25,7 @@ namespace Pelvafen.GdiReport
 			// The source region is copied into its own bitmap, one pixel per point of the
 			// destination, so only that part is embedded in the PDF.
 			Bitmap sub = new Bitmap(getVectorValue(DestRectangle.Width),getVectorValue(DestRectangle.Height));
-			Graphics subGraph = System.Drawing.Graphics.FromImage((Image)sub);
+			Graphics subGraph = System.Drawing.Graphics.FromImage(sub);
 			subGraph.DrawImage(Image,new Rectangle(0,0,sub.Width,sub.Height),SrcRectangle,GraphicsUnit.Pixel);
 			subGraph.Dispose();
 			// The temp name is kept as the image key while the pixels go to a separate ".bmp"

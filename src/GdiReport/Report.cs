@@ -200,8 +200,6 @@ namespace Pelvafen.GdiReport
 				cmd.Scale = scale;
 				if (!cmd.Cancel)
 					cmd.Execute(pdfPg,pageInfo, pdfDoc, gph);
-
-				cmd.ToString();
 				
 			}
 

@@ -73,7 +73,7 @@ public class ReportCellCollection : CollectionBase
 public class ReportCellEnumerator : EnumeratorBase
 {
 	public ReportCellEnumerator(ReportCellCollection col) : base(col)  {}
-	public ReportCell Current   { get { return((ReportCell)base.Current); } } 
+	public new ReportCell Current   { get { return((ReportCell)base.Current); } } 
 }
 
 }

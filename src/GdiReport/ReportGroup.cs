@@ -232,19 +232,19 @@ public class ReportGroup	// is a container for cells of data
 		float footerSpace = rect.Height-footerRect.Height;
 		rect.Height -= footerSpace;
 
-		RectangleF r;
-		bool b;
-		commands.AddRange(Header.GetDrawCommands(g, pageInfo, rect, displaydpi, out r, out b));
-		if (b == false) Header.ResetStates();
-		nextRect = r;
+		RectangleF afterHeader;
+		bool headerHasMorePages;
+		commands.AddRange(Header.GetDrawCommands(g, pageInfo, rect, displaydpi, out afterHeader, out headerHasMorePages));
+		if (headerHasMorePages == false) Header.ResetStates();
+		nextRect = afterHeader;
 
 		// Header and footer heights are taken off MaxAvailableHeight while the content is laid
 		// out, then put back.
-		float pageSpace = rect.Height-r.Height;
+		float pageSpace = rect.Height-afterHeader.Height;
 		pageInfo.MaxAvailableHeight -= footerSpace+pageSpace;
-		RectangleF r1;
-		commands.AddRange(Content.GetDrawCommands(g, pageInfo, nextRect, displaydpi, out r1, out hasMorePages));
-		nextRect = r1;
+		RectangleF afterContent;
+		commands.AddRange(Content.GetDrawCommands(g, pageInfo, nextRect, displaydpi, out afterContent, out hasMorePages));
+		nextRect = afterContent;
 		pageInfo.MaxAvailableHeight += footerSpace+pageSpace;
 
 		// When the content breaks and the footer needs no space, no footer is drawn.
@@ -254,12 +254,12 @@ public class ReportGroup	// is a container for cells of data
 		}
 		else
 		{
-			RectangleF r2;
-			bool b2;
+			RectangleF afterFooter;
+			bool drawnFooterHasMorePages;
 			// The footer is placed right where the content ended.
-			commands.AddRange(Footer.GetDrawCommands(g, pageInfo, new RectangleF(rect.X, nextRect.Y, rect.Width, footerSpace*2), displaydpi, out r2, out b2));
-			if (b2 == false) Footer.ResetStates();
-			nextRect.Y += r2.Height;
+			commands.AddRange(Footer.GetDrawCommands(g, pageInfo, new RectangleF(rect.X, nextRect.Y, rect.Width, footerSpace*2), displaydpi, out afterFooter, out drawnFooterHasMorePages));
+			if (drawnFooterHasMorePages == false) Footer.ResetStates();
+			nextRect.Y += afterFooter.Height;
 		}
 
 		// The group counts as printed only when the content is finished. Otherwise the next call

@@ -66,9 +66,9 @@ namespace Pelvafen.GdiReport
 				return cmds;
 
 
-			ArrayList hLines = new ArrayList();			
-			ArrayList rvLines = new ArrayList();
-			ArrayList rCBackGound = new ArrayList();			
+			ArrayList verticalLines = new ArrayList();			
+			ArrayList bottomLines = new ArrayList();
+			ArrayList backgrounds = new ArrayList();			
 
 			float maxHeight = 0; //height of row
 
@@ -141,25 +141,25 @@ namespace Pelvafen.GdiReport
 
 				if (cell.ExtendBackgroundColorToBottom)
 				{
-					DrawColorCommand cb = new DrawColorCommand();					
-					cb.Color = cell.BackgroundColor;
+					DrawColorCommand background = new DrawColorCommand();					
+					background.Color = cell.BackgroundColor;
 					// Background height starts at zero and is set to the row height once all cells
 					// are measured.
-					cb.Rectangle = new RectangleF(cellLeft, nextRect.Y, width, 0);
-					cmds.Add(cb);
-					rCBackGound.Add(cb);
+					background.Rectangle = new RectangleF(cellLeft, nextRect.Y, width, 0);
+					cmds.Add(background);
+					backgrounds.Add(background);
 				}
 
 				RectangleF cellBounds;
-				bool hsMorePage;
+				bool cellHasMorePages;
 				cmds.AddRange(cell.GetDrawCommands(g, pageInfo, 
 					new RectangleF(cellLeft, nextRect.Y , width, nextRect.Height), 
-					displaydpi, out cellBounds, out hsMorePage));
+					displaydpi, out cellBounds, out cellHasMorePages));
 
 				//Get max height						
 				maxHeight = Math.Max(maxHeight, nextRect.Height - cellBounds.Height);
 				
-				hasMorePages = hasMorePages || hsMorePage;		
+				hasMorePages = hasMorePages || cellHasMorePages;		
 
 				//Extend cell border to the bottom if not the last row
 				if (cell.ExtendBordersToBottom)
@@ -173,7 +173,7 @@ namespace Pelvafen.GdiReport
 						lLeft.Point1 = new PointF(cellLeft, nextRect.Y);					
 						lLeft.Point2 = new PointF(cellLeft, nextRect.Y);		
 						cmds.Add(lLeft);
-						hLines.Add(lLeft);
+						verticalLines.Add(lLeft);
 
 					}
 
@@ -185,7 +185,7 @@ namespace Pelvafen.GdiReport
 						lRight.Point1 = new PointF(cellLeft + width, nextRect.Y);					
 						lRight.Point2 = new PointF(cellLeft + width, nextRect.Y);		
 						cmds.Add(lRight);
-						hLines.Add(lRight);
+						verticalLines.Add(lRight);
 					}
 					
 				}	
@@ -214,7 +214,7 @@ namespace Pelvafen.GdiReport
 						lBottom.Point1 = new PointF(cellLeft, nextRect.Y);					
 						lBottom.Point2 = new PointF(nextRect.X + nextRect.Width, nextRect.Y);	
 						cmds.Add(lBottom);
-						rvLines.Add(lBottom);
+						bottomLines.Add(lBottom);
 					}
 				}					
 
@@ -227,22 +227,22 @@ namespace Pelvafen.GdiReport
 
 			// Printed is set only when no cell reported more data, so an unfinished row is laid
 			// out again on the next page and continues from each cell's saved position.
-			this.Printed = (null == hasMorePages || !hasMorePages);
+			this.Printed = !hasMorePages;
 			// The next row starts below the tallest cell; the remaining height is clamped to zero
 			// so an overfull row never yields a negative rectangle.
 			nextRect = new RectangleF(nextRect.X, nextRect.Y + maxHeight, nextRect.Width, Math.Max(0, nextRect.Height - maxHeight));
 			// Vertical border lines were created with zero length because the row height is only
 			// known after every cell is laid out; they are stretched here to that height.
-			foreach(DrawLineCommand cmd in hLines)
+			foreach(DrawLineCommand cmd in verticalLines)
 				cmd.Point2.Y += maxHeight;			
 
-			foreach(DrawLineCommand cmd in rvLines)
+			foreach(DrawLineCommand cmd in bottomLines)
 			{
 				cmd.Point1.Y += maxHeight;			
 				cmd.Point2.Y += maxHeight;
 			}
 
-			foreach(DrawColorCommand cmd in rCBackGound)
+			foreach(DrawColorCommand cmd in backgrounds)
 			{
 				cmd.Rectangle.Height = maxHeight;
 			}
